@@ -493,7 +493,7 @@ namespace TALVONIA.KinectLib
 			for(int i=0;i<V.Length;i++)
 			{
 				v.X=R[i];v.Y=G[i];v.Z=B[i];
-				if(v.X>v.Y){l=v.X;}else{if(v.Y>v.Z){l=v.Y;}else{l=v.Z;}}
+				if(v.X>v.Y&&v.X>v.Z){l=v.X;}else{if(v.Y>v.Z){l=v.Y;}else{l=v.Z;}}
 				// Scales so the largest component becomes 255, e.g. (50,100,25) becomes
 				// (127.5,255,63.75).
 				l=255/l;
