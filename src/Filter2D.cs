@@ -273,7 +273,7 @@ namespace TALVONIA.KinectLib
 				R.X=ll*N.X-L.X;
 				R.Y=ll*N.Y-L.Y;
 				R.Z=ll*N.Z-L.Z;
-				ll=-(R.X*C.X+R.Y*C.Y+R.Z*C.Z);
+				ll=(R.X*C.X+R.Y*C.Y+R.Z*C.Z);
 				if(ll<0.0){ll=0.0;}	ll=K3*(float)Math.Pow(ll,Pow);
 				Rs.R=ll*Cs.R;Rs.G=ll*Cs.G;Rs.B=ll*Cs.B;
 
@@ -360,7 +360,7 @@ namespace TALVONIA.KinectLib
 				R.X=ll*N.X-L.X;
 				R.Y=ll*N.Y-L.Y;
 				R.Z=ll*N.Z-L.Z;
-				ll=-(R.X*C.X+R.Y*C.Y+R.Z*C.Z);
+				ll=(R.X*C.X+R.Y*C.Y+R.Z*C.Z);
 				if(ll<0.0){ll=0.0;}	ll=K3*(float)Math.Pow(ll,Pow);
 				Rs.R=ll*Cs.R;Rs.G=ll*Cs.G;Rs.B=ll*Cs.B;
 

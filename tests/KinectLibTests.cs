@@ -63,11 +63,11 @@ public class KinectLibTests
 	}
 
 	// Centre depth 1000 (DeepPink); a slope along y turns the normal toward the light (+1) or away
-	// from it, where only the specular term remains (-1).
+	// from it, where only the ambient term remains (-1).
 	[Theory]
-	[InlineData(0,220,131,255)]
-	[InlineData(1,255,179,255)]
-	[InlineData(-1,117,28,193)]
+	[InlineData(0,234,145,255)]
+	[InlineData(1,255,194,255)]
+	[InlineData(-1,102,14,178)]
 	public void PixelShaderLightsRelief(int s,int b,int g,int r)
 	{
 		var f=Frame((x,y)=>1000+s*(y-4));
@@ -92,7 +92,7 @@ public class KinectLibTests
 		Assert.Equal(1000/7.0,f.Depth[40],6);
 		for(int k=1;k<7;k++){f.Pixel_ShaderWithFrameFIFO();}
 		Assert.Equal(1000.0,f.Depth[40],6);
-		Assert.Equal(new[]{220,131,255,0xff},Px(f,4,4));
+		Assert.Equal(new[]{234,145,255,0xff},Px(f,4,4));
 		for(int i=0;i<81;i++){f.Buf[i]=1700;}
 		f.Pixel_ShaderWithFrameFIFO();
 		Assert.Equal(1100.0,f.Depth[40],6);
