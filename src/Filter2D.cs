@@ -40,7 +40,7 @@ namespace TALVONIA.KinectLib
 		public int[] iXY,jX,jY;
 		//------------------------------
 		public void Initialize(int width,int height,int nPixels)
-		{double B1d,B2d,Byd;
+		{
 			// Depth
 			Nx = width;
 			Ny = height;
@@ -89,8 +89,8 @@ namespace TALVONIA.KinectLib
 				if(x==Nxm){x=m;y++;}
 			}
 			// B
-			double Sx2el=0.0,Sx2=0.0,Sy2el=0.0,Sy2=0.0;
-			double c,e;
+			double Sx4=0.0,Sx2=0.0,Sy4=0.0,Sy2=0.0;
+			double x2,y2;
 			var SxSy=0.0;
 			
 			int l=0;
@@ -101,43 +101,34 @@ namespace TALVONIA.KinectLib
 					// jX and jY list the window offsets in row order, shared by every pixel in the
 					// shaders.
 					jX[l]=ix;jY[l]=iy;l++;
-					c=ix*ix;
-					e=iy*iy;
-					Sx2 += c;
-					Sx2el += c*c;
+					x2=ix*ix;
+					y2=iy*iy;
+					Sx2 += x2;
+					Sx4 += x2*x2;
 
-					Sy2 += e;
-					Sy2el += e*e;
+					Sy2 += y2;
+					Sy4 += y2*y2;
 					
 					// The sums of x², x⁴, y², y⁴ and x²y² over the window form the normal matrix
 					// of a fit z = a·x² + b·y² + c; odd moments vanish because the window is
 					// symmetric.
-					SxSy+=c*e;
+					SxSy+=x2*y2;
 				}
 			}
 			// Plain least-squares slope scales: slope x = Σ(x·I)/Σx², and likewise for y.
 			Bx=1.0/Sx2;
 			By=1.0/Sy2;
-			//
-			B1d=Sx2el; // Σx⁴
-			B2d=SxSy;  // Σx²y²
-			var B3d=Sx2; // Σx²
-			
-			Byd=Sy2el;  // Σy⁴
-			B2d=SxSy;  // Σx²y²
-			var B4d=Sy2;
-			
 			// gen B
             TALVONIAMatrix3x3 A = new TALVONIAMatrix3x3();
-			A.m11 = B1d;
-			A.m12 = B2d;
-			A.m13 = B3d;
-			A.m21 = B2d;
-			A.m22 = Byd;
-			A.m23 = B4d;
-			A.m31 = B3d;
-			A.m32 = B4d;
-			A.m33 = n*n;
+			A.m11 = Sx4;
+			A.m12 = SxSy;
+			A.m13 = Sx2;
+			A.m21 = SxSy;
+			A.m22 = Sy4;
+			A.m23 = Sy2;
+			A.m31 = Sx2;
+			A.m32 = Sy2;
+			A.m33 = N2;
 			
 			// Only the third row of B is used later, giving the fitted constant c, which is the
 			// smoothed depth at the window centre.
