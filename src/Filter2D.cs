@@ -204,9 +204,9 @@ namespace TALVONIA.KinectLib
 			//-----
 			System.Threading.Tasks.Parallel.For(0,Nx2mNy2m,
 			(int k) =>
-			{double Int_u=0.0,Int_v=0.0;  // use double
-				double SumI=0.0,SumXI=0.0,SumYI=0.0;
-                double l,ll,lll;
+			{double Int_u=0.0,Int_v=0.0;
+				double SumI=0.0,SumX2I=0.0,SumY2I=0.0;
+                double l,ll;
                 
 				int i0=iXY[k];
 				int iy,ix;
@@ -216,7 +216,6 @@ namespace TALVONIA.KinectLib
 				NTLRGB   Rs,Rd,Rf;
 				byte r,g,b;
 
-				// 1,x,y⊿I
 				// 1,x,y ⊿I
 
 				for(int l00=0;l00<N2;l00++)
@@ -225,26 +224,24 @@ namespace TALVONIA.KinectLib
 
 					l=Depth[i0+ix+Nx*iy];
 					ll=ix*l;
-					Int_u+=ll; // input 1,2,3
-					lll=ix*ll;
-					SumXI+=lll;
+					Int_u+=ll;
+					SumX2I+=ix*ll;
 
 					ll=iy*l;
 					Int_v+=ll;
-					lll=iy*ll;
-					SumYI+=lll;
+					SumY2I+=iy*ll;
 					
 					//
 					SumI+=l;
 				}
 				// Corrct
-				j=(int)(B.m31*SumXI+B.m32*SumYI+B.m33*SumI);
+				j=(int)(B.m31*SumX2I+B.m32*SumY2I+B.m33*SumI);
 				if(j<0){j=0;}
 				if(j>=LL){j=LL;}
 
 				//--- Fragment shader
 				// NOrm
-				N.X=-Bx * Int_u;  // Double shows good filter
+				N.X=-Bx * Int_u;
 				N.Y=-By * Int_v;
 				N.Z=1.0;
 				N=VectorNormalize(N);
@@ -293,9 +290,9 @@ namespace TALVONIA.KinectLib
         {
 			System.Threading.Tasks.Parallel.For(0,Nx2mNy2m,
 			(int k) =>
-			{double Int_u=0.0,Int_v=0.0;  // use double
-				double SumI=0.0,SumXI=0.0,SumYI=0.0;
-                double l,ll,lll;
+			{double Int_u=0.0,Int_v=0.0;
+				double SumI=0.0,SumX2I=0.0,SumY2I=0.0;
+                double l,ll;
                 
 				int i0=iXY[k];
 				int iy,ix;
@@ -305,7 +302,6 @@ namespace TALVONIA.KinectLib
 				NTLRGB   Rs,Rd,Rf;
 				byte r,g,b;
 
-				// 1,x,y⊿I
 				// 1,x,y ⊿I
 
 				for(int l00=0;l00<N2;l00++)
@@ -314,26 +310,24 @@ namespace TALVONIA.KinectLib
 
 					l=Buf[i0+ix+Nx*iy];
 					ll=ix*l;
-					Int_u+=ll; // input 1,2,3
-					lll=ix*ll;
-					SumXI+=lll;
+					Int_u+=ll;
+					SumX2I+=ix*ll;
 
 					ll=iy*l;
 					Int_v+=ll;
-					lll=iy*ll;
-					SumYI+=lll;
+					SumY2I+=iy*ll;
 					
 					//
 					SumI+=l;
 				}
 				// Corrct
-				j=(int)(B.m31*SumXI+B.m32*SumYI+B.m33*SumI);
+				j=(int)(B.m31*SumX2I+B.m32*SumY2I+B.m33*SumI);
 				if(j<0){j=0;}
 				if(j>=LL){j=LL;}
 
 				//--- Fragment shader
 				// NOrm
-				N.X=-Bx * Int_u;  // Double shows good filter
+				N.X=-Bx * Int_u;
 				N.Y=-By * Int_v;
 				N.Z=1.0;
 				N=VectorNormalize(N);
