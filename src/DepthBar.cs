@@ -40,7 +40,7 @@ namespace TALVONIA.KinectLib
 			GenerateColors(2750,Color.DarkBlue,3000,Color.Violet );
 			GenerateColors(3000,Color.Violet,3250,Color.DarkViolet );
 			GenerateColors(3250,Color.DarkViolet,3500,Color.LightGray);
-			// generte depth bar image
+			// generate depth bar image
 			XRGB=new byte[ScaleWidth* ScaleHeight*4];
 			for(int x=0;x<ScaleWidth;x++)
 			{byte R,G,B;
@@ -81,7 +81,7 @@ namespace TALVONIA.KinectLib
 
             // Per-index colour step; i1 must differ from i2, and i2 must be below nColors because
             // x runs up to i2 inclusive.
-            df = 1.0F / ((float)i2 - (float)i1);
+            df = 1.0F / (i2 - i1);
             A1 = C1.A; R1 = C1.R; G1 = C1.G; B1 = C1.B;
             A2 = C2.A; R2 = C2.R; G2 = C2.G; B2 = C2.B;
             dA = df * (A2 - A1); dR = df * (R2 - R1); dG = df * (G2 - G1); dB = df * (B2 - B1);

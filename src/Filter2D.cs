@@ -22,7 +22,7 @@ namespace TALVONIA.KinectLib
 		public int pFIFO;
 		public UInt16[][] fFIFO;
 		public Int64[]   fSum;
-		public double nF1=1.0/(1.0*nFrame);
+		public double nF1=1.0/nFrame;
 		public double[] Depth;
 		// 
 		public int Nx,Ny,Nxy,Nx2mNy2m,Nxm,N2,n,m;
